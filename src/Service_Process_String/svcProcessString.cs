@@ -30,6 +30,8 @@ namespace Service_Process_String
 
             // Every request passes through this manager before the operation runs.
             host.Authorization.ServiceAuthorizationManager = new ProcessStringService.ProcessStringAuthorizationManager();
+            // Mono's WCF does not call the manager by itself.
+            host.Description.Behaviors.Add(new AuthorizationStep());
 
             try
             {
